@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+
+namespace DiscUtils
+{
+    public delegate void FSErrorHandler(string partition, string filename, string error);
+
+    public class GlobalFSErrors
+    {
+        public string CurrentEntry = string.Empty;
+        public string CurrentPartition = string.Empty;
+        public bool CatchExceptions = true;
+        public long MaxLoop = 10000000000;
+        public List<string> Errors;
+
+        private FSErrorHandler dr;
+        public event FSErrorHandler FileSystemError
+        {
+            add
+            {
+                FSErrorHandler a = dr, b;
+                do
+                {
+                    b = a;
+                    FSErrorHandler c = (FSErrorHandler)System.Delegate.Combine(b, value);
+                    // CompareExchange swaps in the combined delegate only if no other thread
+                    // changed the field since it was read; otherwise the loop retries with the
+                    // newer value, so concurrent subscribers are never lost.
+                    a = System.Threading.Interlocked.CompareExchange(ref dr, c, b);
+                } while (a != b);
+            }
+            remove
+            {
+                FSErrorHandler a = dr, b;
+                do
+                {
+                    b = a;
+                    FSErrorHandler c = (FSErrorHandler)System.Delegate.Remove(b, value);
+                    // Same retry loop as add; removing a handler that is not subscribed leaves the
+                    // list unchanged.
+                    a = System.Threading.Interlocked.CompareExchange(ref dr, c, b);
+                } while (a != b);
+            }
+        }
+
+        public static GlobalFSErrors Instance
+        {
+            get
+            {
+                if (_GlobalFSErrors == null)
+                {
+                    _GlobalFSErrors = new GlobalFSErrors();
+                    // Errors exists only on the instance built here; a GlobalFSErrors created
+                    // directly has null Errors, so AddError on it throws.
+                    _GlobalFSErrors.Errors = new List<string>();
+                }
+                return _GlobalFSErrors;
+            }
+        }
+        private static GlobalFSErrors _GlobalFSErrors;
+
+        public void AddError(string error)
+        {
+            // Attributes the error to whatever entry was last stored in CurrentEntry.
+            AddError(CurrentEntry, error);
+        }
+        public void AddError(string filename, string error)
+        {
+            Errors.Add(filename + " -> " + error);
+            // With no subscribers the error is still recorded in Errors.
+            if (dr != null)
+                dr(CurrentPartition, filename, error);
+        }
+    }
+}
