@@ -10,7 +10,7 @@ namespace DiscUtils
         public string CurrentPartition = string.Empty;
         public bool CatchExceptions = true;
         public long MaxLoop = 10000000000;
-        public List<string> Errors;
+        public List<string> Errors = new List<string>();
 
         private FSErrorHandler dr;
         public event FSErrorHandler FileSystemError
@@ -49,9 +49,6 @@ namespace DiscUtils
                 if (_GlobalFSErrors == null)
                 {
                     _GlobalFSErrors = new GlobalFSErrors();
-                    // Errors exists only on the instance built here; a GlobalFSErrors created
-                    // directly has null Errors, so AddError on it throws.
-                    _GlobalFSErrors.Errors = new List<string>();
                 }
                 return _GlobalFSErrors;
             }
