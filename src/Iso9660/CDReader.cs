@@ -26,7 +26,7 @@ namespace DiscUtils.Iso9660
         /// </summary>
         public static bool Detect_Mode2_Form2( Stream data )
         {
-            return HasVolumeDescriptor( data, enm_Format.Iso9660_Mode2_Form2, 0x20 );
+            return HasVolumeDescriptor( data, enm_Format.Iso9660_Mode2_Form2, Form2Bit );
         }
 
         private const int SubmodeByte = 18;
