@@ -48,7 +48,8 @@ namespace DiscUtils
             {
                 if (_GlobalFSErrors == null)
                 {
-                    _GlobalFSErrors = new GlobalFSErrors();
+                    // Only the first thread to get here stores its instance; the others use that one.
+                    System.Threading.Interlocked.CompareExchange(ref _GlobalFSErrors, new GlobalFSErrors(), null);
                 }
                 return _GlobalFSErrors;
             }
