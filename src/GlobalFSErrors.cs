@@ -12,33 +12,33 @@ namespace DiscUtils
         public long MaxLoop = 10000000000;
         public List<string> Errors = new List<string>();
 
-        private FSErrorHandler dr;
+        private FSErrorHandler fileSystemError;
         public event FSErrorHandler FileSystemError
         {
             add
             {
-                FSErrorHandler a = dr, b;
+                FSErrorHandler current = fileSystemError, expected;
                 do
                 {
-                    b = a;
-                    FSErrorHandler c = (FSErrorHandler)System.Delegate.Combine(b, value);
+                    expected = current;
+                    FSErrorHandler updated = (FSErrorHandler)System.Delegate.Combine(expected, value);
                     // CompareExchange swaps in the combined delegate only if no other thread
                     // changed the field since it was read; otherwise the loop retries with the
                     // newer value, so concurrent subscribers are never lost.
-                    a = System.Threading.Interlocked.CompareExchange(ref dr, c, b);
-                } while (a != b);
+                    current = System.Threading.Interlocked.CompareExchange(ref fileSystemError, updated, expected);
+                } while (current != expected);
             }
             remove
             {
-                FSErrorHandler a = dr, b;
+                FSErrorHandler current = fileSystemError, expected;
                 do
                 {
-                    b = a;
-                    FSErrorHandler c = (FSErrorHandler)System.Delegate.Remove(b, value);
+                    expected = current;
+                    FSErrorHandler updated = (FSErrorHandler)System.Delegate.Remove(expected, value);
                     // Same retry loop as add; removing a handler that is not subscribed leaves the
                     // list unchanged.
-                    a = System.Threading.Interlocked.CompareExchange(ref dr, c, b);
-                } while (a != b);
+                    current = System.Threading.Interlocked.CompareExchange(ref fileSystemError, updated, expected);
+                } while (current != expected);
             }
         }
 
@@ -65,8 +65,8 @@ namespace DiscUtils
         {
             Errors.Add(filename + " -> " + error);
             // With no subscribers the error is still recorded in Errors.
-            if (dr != null)
-                dr(CurrentPartition, filename, error);
+            if (fileSystemError != null)
+                fileSystemError(CurrentPartition, filename, error);
         }
     }
 }
