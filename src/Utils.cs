@@ -111,22 +111,22 @@ namespace DiscUtils
             switch ( format )
             {
                 case enm_Format.AutoDetect:
-                    return 0x800;
+                    return DefaultSectorSize;
                 case enm_Format.Iso9660:
-                    return 0x800;
+                    return DefaultSectorSize;
                 case enm_Format.Iso9660_Joliet:
-                    return 0x800;
+                    return DefaultSectorSize;
                 case enm_Format.Iso9660_RockRidge:
-                    return 0x800;
+                    return DefaultSectorSize;
                 case enm_Format.Iso9660_Mode2_Form1:
-                    return 0x800;
+                    return DefaultSectorSize;
                 case enm_Format.Iso9660_Mode2_Form2:
                     // Form 2 sectors carry 2324 (0x914) data bytes because they drop the error
                     // correction that Form 1 keeps, so callers must not assume 0x800 per sector
                     // here.
                     return 0x914; // raw: 2352 sectors
                 default:
-                    return 0x800;
+                    return DefaultSectorSize;
             }
         }
     }
